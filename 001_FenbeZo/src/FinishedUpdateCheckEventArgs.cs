@@ -1,0 +1,7 @@
+namespace FenbeZo
+{
+  /// <summary>
+  /// Handler type used by IUpdateFinder.FinishedCheckForUpdates.
+  /// </summary>
+  public delegate void FinishedUpdateCheckEventHandler(object sender, FinishedUpdateCheckEventArgs args);
+}

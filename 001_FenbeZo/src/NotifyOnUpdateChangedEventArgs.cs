@@ -1,0 +1,7 @@
+namespace FenbeZo
+{
+  /// <summary>
+  /// Handler signature for update-notify changes; the sender arrives as sourceObj.
+  /// </summary>
+  public delegate void NotifyOnUpdateChangedEventHandler(object sourceObj, NotifyOnUpdateChangedEventArgs args);
+}
