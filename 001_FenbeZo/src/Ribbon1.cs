@@ -10,6 +10,14 @@ namespace FenbeZo
         private SRS1SplinePrefs _prefs = null;
         private UpdateFinder _update = null;
 
+        private readonly int _daysSuccessfulUpdateCheckInterval = 7;
+        private readonly int _daysAnyUpdateCheckInterval = 1;
+        // FENBEZO_UPDATE_URL points the check at another copy of the latest-version XML.
+        private readonly string LatestXmlUrl = Environment.GetEnvironmentVariable("FENBEZO_UPDATE_URL") ?? "https://www.curvefit-tools.example/cubic-spline/latest.xml";
+        private readonly string ProductWebPage = "https://www.curvefit-tools.example/cubic-spline";
+        private readonly string WebsiteCS = "https://www.curvefit-tools.example/cubic-spline/help";
+        private readonly string WebsiteDCFCA = "https://www.curvefit-tools.example/data-curve-fit";
+
         #endregion
 
         #region Ribbon UI Event Functions
@@ -69,7 +77,7 @@ namespace FenbeZo
         /// If the shell cannot open the URL, the user gets a message instead. An empty errMsg falls
         /// back to the general text.
         /// </summary>
-        private void GotoWebsite(string url, string errMsg="")
+        internal static void GotoWebsite(string url, string errMsg="")
         {
             try
             {
@@ -82,7 +90,7 @@ namespace FenbeZo
                     errMsg = "For product information, help, and to learn about more curve fitting and data analysis options, visit our website at:\r\n\r\n";
                     errMsg += "https://www.curvefit-tools.example";
                 }
-                System.Windows.Forms.MessageBox.Show(errMsg, AppName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                System.Windows.Forms.MessageBox.Show(errMsg, Global.AppName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
             }
         }
 
@@ -192,6 +200,25 @@ namespace FenbeZo
 
         #region Repair functions
 
+        /// <summary>
+        /// Formulas that name an earlier version's class, such as
+        /// =FenbeZo.Functions25.Cubic_Spline(A1:A5,B1:B5,C1), are rewritten as
+        /// =Cubic_Spline(A1:A5,B1:B5,C1) in every sheet; then the workbook is recalculated.
+        /// </summary>
+        private void RefreshRepairCurrentWb(bool repair)
+        {
+            Microsoft.Office.Interop.Excel.Application app = Globals.ThisAddIn.Application;
+            if (repair)
+            {
+                foreach (Microsoft.Office.Interop.Excel.Worksheet ws in app.ActiveWorkbook.Worksheets)
+                {
+                    RepairFunctionsInWs(ws, "FenbeZo.Functions25.", "");
+                    RepairFunctionsInWs(ws, "FenbeZo.Functions.", "");
+                }
+            }
+
+            app.CalculateFull();
+        }
 
         private void RepairFunctionsInWs(Microsoft.Office.Interop.Excel.Worksheet ws, string oldVal, string newVal)
         {

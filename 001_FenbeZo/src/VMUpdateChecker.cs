@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using System.Windows;
 using Tools = Microsoft.VisualStudio.Tools.Applications.Runtime;
-using FenbeZo.Resources;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using System.Windows.Interop;
 

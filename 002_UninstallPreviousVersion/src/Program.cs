@@ -1,4 +1,3 @@
-using SRS1TaskEng;
 using System;
 using System.Collections.Generic;
 using System.IO;
