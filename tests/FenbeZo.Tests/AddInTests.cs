@@ -46,11 +46,6 @@ namespace FenbeZo.Tests
             return host.Ribbons.SelectMany(r => r.Tabs).SelectMany(t => t.Groups).SelectMany(g => g.Items).Single(c => c.Label == label);
         }
 
-        private static void RecordRecentCheck()
-        {
-            new SRS1SplinePrefs { LastSuccessfulUpdateCheckTime = DateTime.Now }.WriteToDisk();
-        }
-
         [Fact]
         public void RibbonStart_ShowsPrefs_AndCheckBoxWritesThem()
         {
@@ -99,7 +94,7 @@ namespace FenbeZo.Tests
         [Fact]
         public void CheckNowButton_ShowsError_AndItsAutoCheckOptionFollowsToPrefsAndRibbon()
         {
-            RecordRecentCheck();
+            new SRS1SplinePrefs { LastSuccessfulUpdateCheckTime = DateTime.Now }.WriteToDisk();
             Environment.SetEnvironmentVariable("FENBEZO_UPDATE_URL", new Uri(Path.Combine(_dir, "missing.xml")).AbsoluteUri);
             Host host = Start();
             host.LoadRibbons();
