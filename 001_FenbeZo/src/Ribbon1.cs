@@ -71,6 +71,7 @@ namespace FenbeZo
         {
             FrmAbout frm = new FrmAbout();
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         /// <summary>
@@ -185,8 +186,13 @@ namespace FenbeZo
                     // Reuses the finished finder, so the details dialog shows the result already
                     // fetched.
                     FrmUpdateFinder frmUpdateFinder = new FrmUpdateFinder(_update, _prefs);
+                    frmUpdateFinder.AutoCheckForUpdatesChanged += frm_AutoCheckForUpdatesChanged;
                     frmUpdateFinder.ShowDialog();
+                    frmUpdateFinder.AutoCheckForUpdatesChanged -= frm_AutoCheckForUpdatesChanged;
+                    frmUpdateFinder.Dispose();
                 }
+                frmNotifyUpdate.NotifyOnUpdateChanged -= frmNotifyUpdate_NotifyOnUpdateChanged;
+                frmNotifyUpdate.Dispose();
             }
         }
 
@@ -194,6 +200,7 @@ namespace FenbeZo
         {
             _prefs.AutoCheckForUpdates = args.NotifyUserAboutUpdates;
             chkAutoCheckUpdates.Checked = _prefs.AutoCheckForUpdates;
+            _prefs.WriteToDisk("", false);
         }
 
         #endregion
@@ -255,10 +262,9 @@ namespace FenbeZo
                 // are rewritten.
                 if (!string.IsNullOrWhiteSpace(f) && f.StartsWith("="+oldVal))
                 {
-                    // The whole formula is lowercased before replacing. For example, "=OldFn(A1)"
-                    // with newVal "NewFn" becomes "=NewFn(a1)", and any quoted text also comes
-                    // back lowercase.
-                    string newF = f.ToLower().Replace(oldVal.ToLower(), newVal);
+                    // For example, "=OldFn(A1)" with newVal "NewFn" becomes "=NewFn(A1)"; the rest
+                    // of the formula, quoted text included, keeps its case.
+                    string newF = f.Replace(oldVal, newVal);
                     Microsoft.Office.Interop.Excel.Range cell2 = ws.Cells[row, col];
                     try
                     {
@@ -295,6 +301,7 @@ namespace FenbeZo
         {
             FrmContact frm = new FrmContact();
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         #endregion
@@ -318,6 +325,7 @@ namespace FenbeZo
                 try { r2.Save(); }
                 catch (Exception) { }
             }
+            frmReg.Dispose();
         }
 
         #endregion

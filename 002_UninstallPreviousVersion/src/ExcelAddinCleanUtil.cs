@@ -47,7 +47,7 @@ namespace UninstallPreviousVersion
                         {
                             try
                             {
-                                var curVerAsOfficeVer = parentKey.OpenSubKey(curVerAsString);
+                                using (var curVerAsOfficeVer = parentKey.OpenSubKey(curVerAsString))
 
                                 if (curVerAsOfficeVer != null)
                                 {

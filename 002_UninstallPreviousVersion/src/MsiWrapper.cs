@@ -50,9 +50,10 @@ namespace UninstallPreviousVersion
         using (FileStream fs = new FileStream(f, FileMode.CreateNew, FileAccess.Write, FileShare.None))
           s.CopyTo(fs);
       }
-      catch
+      catch (Exception e)
       {
         // couldn't create it
+        ErrorMsg = $"Error extracting assembly [{e.Message}]";
         return false;
       }
 
@@ -60,8 +61,10 @@ namespace UninstallPreviousVersion
       {
         WixAssembly = Assembly.LoadFrom(f);
       }
-      catch
-      { }    // might as well keep trying... who knows
+      catch (Exception e)
+      {    // might as well keep trying... who knows
+        ErrorMsg = $"Error loading assembly [{e.Message}]";
+      }
 
       return WixAssembly != null;
 
@@ -177,7 +180,11 @@ namespace UninstallPreviousVersion
           break;
         }
       }
-      catch { }
+      catch (Exception e)
+      {
+        ErrorMsg = $"Error enumerating products [{e.Message}]";
+        return false;
+      }
       if (first == null)
       {
         ProductFound = false;

@@ -62,16 +62,30 @@ namespace FenbeZo.Tests
         }
 
         [Fact]
-        public void Load_WithNoRecentCheck_NotifiesOfNewerVersion_AndShowsDetails()
+        public void Load_WithNoRecentCheck_NotifiesOfNewerVersion_ShowsDetails_AndSavesTheirOptions()
         {
             PublishLatest("3.1.0.0");
             string details = null;
-            Ui.Handle<FrmUpdateNotification>(f => ((Button)f.Controls["btnSeeDetails"]).PerformClick());
-            Ui.Handle<FrmUpdateFinder>(f => details = f.Controls["lblStatus"].Text + f.Controls["lblVersions"].Text + f.Controls["txtDescription"].Text);
+            bool? notifySaved = null;
+            FrmUpdateNotification notification = null;
+            Ui.Handle<FrmUpdateNotification>(f =>
+            {
+                notification = f;
+                ((CheckBox)f.Controls["chkNotify"]).Checked = false;
+                ((Button)f.Controls["btnSeeDetails"]).PerformClick();
+            });
+            Ui.Handle<FrmUpdateFinder>(f =>
+            {
+                notifySaved = SRS1SplinePrefs.GetSRS1SplinePrefs().AutoCheckForUpdates;
+                ((CheckBox)f.Controls["chkAutoCheck"]).Checked = true;
+                details = f.Controls["lblStatus"].Text + f.Controls["lblVersions"].Text + f.Controls["txtDescription"].Text;
+            });
             Start().LoadRibbons();
-            Ui.WaitFor(() => details != null);
+            Ui.WaitFor(() => notification != null && notification.IsDisposed);
             Assert.Equal("A newer version is available.Current version: 3.0.0.0\r\nLatest version: 3.1.0.0New things", details);
+            Assert.False(notifySaved);
             Assert.True(SRS1SplinePrefs.GetSRS1SplinePrefs().CheckEverDoneSuccessfully);
+            Assert.True(SRS1SplinePrefs.GetSRS1SplinePrefs().AutoCheckForUpdates);
         }
 
         [Theory]
