@@ -29,7 +29,7 @@ namespace FenbeZo
             this.btnMoreCurveFitting = this.Factory.CreateRibbonButton();
             this.btnRefreshRepairWb = this.Factory.CreateRibbonButton();
             this.chkAutoCheckUpdates = this.Factory.CreateRibbonCheckBox();
-            this.btn = this.Factory.CreateRibbonButton();
+            this.btnCheckForUpdates = this.Factory.CreateRibbonButton();
             this.btnAbout = this.Factory.CreateRibbonButton();
             this.btnFeedback = this.Factory.CreateRibbonButton();
             this.btnRegistration = this.Factory.CreateRibbonButton();
@@ -51,7 +51,7 @@ namespace FenbeZo
             // grpUpdates
             // 
             this.grpUpdates.Items.Add(this.chkAutoCheckUpdates);
-            this.grpUpdates.Items.Add(this.btn);
+            this.grpUpdates.Items.Add(this.btnCheckForUpdates);
             this.grpUpdates.Label = "Updates";
             // 
             // grpAbout
@@ -81,10 +81,10 @@ namespace FenbeZo
             this.chkAutoCheckUpdates.Label = "Automatically check for updates";
             this.chkAutoCheckUpdates.Click += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.chkAutoCheckUpdates_Click);
             // 
-            // btn
+            // btnCheckForUpdates
             // 
-            this.btn.Label = "Check for Updates Now";
-            this.btn.Click += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.btn_Click);
+            this.btnCheckForUpdates.Label = "Check for Updates Now";
+            this.btnCheckForUpdates.Click += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.btnCheckForUpdates_Click);
             // 
             // btnAbout
             // 
@@ -117,7 +117,7 @@ namespace FenbeZo
         internal Microsoft.Office.Tools.Ribbon.RibbonButton btnMoreCurveFitting;
         internal Microsoft.Office.Tools.Ribbon.RibbonButton btnRefreshRepairWb;
         internal Microsoft.Office.Tools.Ribbon.RibbonCheckBox chkAutoCheckUpdates;
-        internal Microsoft.Office.Tools.Ribbon.RibbonButton btn;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnCheckForUpdates;
         internal Microsoft.Office.Tools.Ribbon.RibbonButton btnAbout;
         internal Microsoft.Office.Tools.Ribbon.RibbonButton btnFeedback;
         internal Microsoft.Office.Tools.Ribbon.RibbonButton btnRegistration;

@@ -100,7 +100,7 @@ namespace FenbeZo
             
         }
 
-        private void btn_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
+        private void btnCheckForUpdates_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
         {
             UpdateFinder uf = new UpdateFinder(Global.AppName, System.Reflection.Assembly.GetExecutingAssembly().GetName().Version, LatestXmlUrl, ProductWebPage);
             // Handlers are attached before CheckForUpdateNow so a quickly finishing check still
@@ -311,18 +311,18 @@ namespace FenbeZo
         private void btnRegistration_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
         {
             // If no saved XML exists, a blank record is used.
-            SRS1CSRegInfo r = new SRS1CSRegInfo(null);
-            SRS1CSRegInfo r2 = r.GetSavedRegInfoFromXmlFile();
-            if (r2 == null) r2 = r;
+            SRS1CSRegInfo blankRegInfo = new SRS1CSRegInfo(null);
+            SRS1CSRegInfo regInfo = blankRegInfo.GetSavedRegInfoFromXmlFile();
+            if (regInfo == null) regInfo = blankRegInfo;
             // Cleared so the dialog sees only the edits made in it.
-            r2.ResetIsDirty();
-            FrmRegistration frmReg = new FrmRegistration(r2);
+            regInfo.ResetIsDirty();
+            FrmRegistration frmReg = new FrmRegistration(regInfo);
             frmReg.ShowDialog();
 
             if (frmReg.SavedOK)
             {
                 // Saved only when the dialog reports success. Save errors are ignored.
-                try { r2.Save(); }
+                try { regInfo.Save(); }
                 catch (Exception) { }
             }
             frmReg.Dispose();
