@@ -21,9 +21,6 @@ namespace FenbeZo
                 return;
             }
 
-            // This placeholder is never returned; the result always comes from the conversion
-            // below.
-            VarResult[] origResult = new VarResult[] { new VarResult() { Error = "Result value not set" } };
             object[] analysisFuncParms = new object[] { sourceData_x, sourceData_y, inputVal, null };
 
             _miCubic_Spline_ptsMulti.Invoke(null, analysisFuncParms);
@@ -203,10 +200,10 @@ namespace FenbeZo
 
                     string sSdlPathAppPath = Path.Combine(appFolderPath, _sdlFilename);
 
-                    string appFolderPath2 = Path.GetDirectoryName(new System.Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+                    string appCodeFolderPath = Path.GetDirectoryName(new System.Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 
-                    string sdllPathAppCode = Path.Combine(appFolderPath2, _dllFilename);
-                    string sSdlPathAppCode = Path.Combine(appFolderPath2, _sdlFilename);
+                    string sdllPathAppCode = Path.Combine(appCodeFolderPath, _dllFilename);
+                    string sSdlPathAppCode = Path.Combine(appCodeFolderPath, _sdlFilename);
 
                     // The folder from Location is tried first, then the folder from CodeBase. The
                     // two can differ when the host copies assemblies to a shadow folder, and the
@@ -449,8 +446,7 @@ namespace FenbeZo
             {
                 bool convertedOK = false;
                 string convertError = string.Empty;
-                object objs = null;
-                objs = ConvertToType(objToConvertArr, _typeVarResultCS, ref convertedOK, ref convertError, sourceIsArr: true);
+                object objs = ConvertToType(objToConvertArr, _typeVarResultCS, ref convertedOK, ref convertError, sourceIsArr: true);
                 if (!convertedOK)
                 {
                     return new VarResult[] { new VarResult() { Error = string.IsNullOrWhiteSpace(convertError) ? "Error converting VarResult2" : convertError } };
