@@ -200,37 +200,37 @@ namespace FenbeZo
                 return null;
             }
 
-            XElement elem = doc.Descendants(this._CSRS1CSRegInfo).FirstOrDefault(i => true);
+            XElement elem = doc.Descendants(this._CSRS1CSRegInfo).FirstOrDefault();
             if (elem == null)
             {
                 return null;
             }
 
-            XElement elemName = elem.Descendants(this._CName).FirstOrDefault(i => true);
+            XElement elemName = elem.Descendants(this._CName).FirstOrDefault();
             if (elemName != null)
             {
                 rtn.Name = elemName.Value;
             }
 
-            XElement elemEmail = elem.Descendants(this._CEmail).FirstOrDefault(i => true);
+            XElement elemEmail = elem.Descendants(this._CEmail).FirstOrDefault();
             if (elemEmail != null)
             {
                 rtn.Email = elemEmail.Value;
             }
 
-            XElement elemCompany = elem.Descendants(this._CCompany).FirstOrDefault(i => true);
+            XElement elemCompany = elem.Descendants(this._CCompany).FirstOrDefault();
             if (elemCompany != null)
             {
                 rtn.Company = elemCompany.Value;
             }
 
-            XElement elemCountry = elem.Descendants(this._CCountryCode).FirstOrDefault(i => true);
+            XElement elemCountry = elem.Descendants(this._CCountryCode).FirstOrDefault();
             if (elemCountry != null)
             {
                 rtn.CountryCode = elemCountry.Value;
             }
 
-            XElement productInfo = elem.Descendants(this._CEmailProductInfo).FirstOrDefault(i => true);
+            XElement productInfo = elem.Descendants(this._CEmailProductInfo).FirstOrDefault();
             bool bTmp;
             // Only "true" or "false", in any case, are accepted; other text leaves the default of
             // true.
@@ -239,7 +239,7 @@ namespace FenbeZo
                 rtn.EmailProductInfo = bTmp;
             }
 
-            XElement excelTips = elem.Descendants(this._CEmailDataFitTipsAndNewsletter).FirstOrDefault(i => true);
+            XElement excelTips = elem.Descendants(this._CEmailDataFitTipsAndNewsletter).FirstOrDefault();
             if (excelTips != null && bool.TryParse(excelTips.Value, out bTmp))
             {
                 rtn.EmailExcelTips = bTmp;
@@ -278,7 +278,7 @@ namespace FenbeZo
             XElement elem = null;
             try
             {
-                elem = XDocument.Parse(xml).Descendants(this._CSRS1CSRegInfo).FirstOrDefault(i => true);
+                elem = XDocument.Parse(xml).Descendants(this._CSRS1CSRegInfo).FirstOrDefault();
             }
             catch
             {
@@ -460,7 +460,7 @@ namespace FenbeZo
             string rtn = string.Empty;
             try
             {
-                XElement childToUse = elem.Descendants(childKeyName).FirstOrDefault(i => true);
+                XElement childToUse = elem.Descendants(childKeyName).FirstOrDefault();
                 if (childToUse != null)
                 {
                     rtn = childToUse.Value;
