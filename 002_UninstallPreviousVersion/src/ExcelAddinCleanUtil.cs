@@ -23,17 +23,16 @@ namespace UninstallPreviousVersion
         /// </summary>
         public List<string> GetExcelVersionsInstalled(RegistryView view)
         {
-            RegistryView _view = view;
-            string _configParentKey = @"Software\Microsoft\Office";
+            string configParentKey = @"Software\Microsoft\Office";
 
             // This base key is not disposed here, unlike the one opened in RemoveAutomationAddin.
-            var baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, _view);
+            var baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view);
 
             List<string> retval = new List<string>();
 
             try
             {
-                using (var parentKey = baseKey.OpenSubKey(_configParentKey, false))
+                using (var parentKey = baseKey.OpenSubKey(configParentKey, false))
                 {
                     // If the Office key is absent, parentKey is null and this throws. The outer
                     // catch turns that into an empty list.
@@ -85,18 +84,18 @@ namespace UninstallPreviousVersion
         /// <returns>True on success, false on error</returns>
         public bool RemoveAutomationAddin(string xlVer, string addinName, ref string error)
         {
-            RegistryView _view = RegistryView.Default;
-            string _configParentKey = @"Software\Microsoft\Office";
-            string _configKeyName = @"Excel\Options";
+            RegistryView view = RegistryView.Default;
+            string configParentKey = @"Software\Microsoft\Office";
+            string configKeyName = @"Excel\Options";
             // For xlVer "16.0" this gives Software\Microsoft\Office\16.0\Excel\Options.
-            string automationKeyPath = $"{_configParentKey}\\{xlVer}\\{_configKeyName}";
+            string automationKeyPath = $"{configParentKey}\\{xlVer}\\{configKeyName}";
 
 
             // A failure to open the key or read a value lands in the outer catch, which sets error
             // and returns false.
             try
             {
-                using (var parentKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, _view))
+                using (var parentKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view))
                 {
                     using (var configKey = parentKey.OpenSubKey(automationKeyPath, true))
                     {

@@ -136,8 +136,6 @@ namespace UninstallPreviousVersion
         ErrorMsg = "Unable to extract method";
         return false;
       }
-      var ri = WixAssembly.GetTypes().FirstOrDefault(tep => tep.Name.EndsWith( "UserContexts"));
-      _ = Activator.CreateInstance(ri);
       // want to invoke using UserContexts.All
       var pType = info.GetParameters()[2].ParameterType;
       var vals = Enum.GetValues(pType);
@@ -197,7 +195,6 @@ namespace UninstallPreviousVersion
       string localPkg = string.Empty;
       try
       {
-        var oType = first.GetType();
         // get the local package from the first item
         var lpInfo = t.GetProperties().FirstOrDefault(p => p.Name.EndsWith("LocalPackage", StringComparison.InvariantCultureIgnoreCase));
         if (lpInfo == null)

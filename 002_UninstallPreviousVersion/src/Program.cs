@@ -38,7 +38,7 @@ namespace UninstallPreviousVersion
 
             string previousExcelAddinName = "";
 
-            string previousMSPRodId = "";
+            string previousMSProdId = "";
 
             bool clean_unnecessary_unregasm = false;
             bool clean_unnecessary_clearxla = false;
@@ -57,7 +57,7 @@ namespace UninstallPreviousVersion
 
                 previousExcelAddinName = "FenbeZo.Functions";
 
-                previousMSPRodId = "{298841B2-F28A-4AEF-9F10-2505B3D6993E}";
+                previousMSProdId = "{298841B2-F28A-4AEF-9F10-2505B3D6993E}";
             }
             else if (string.Compare(args[0], "FenbeZo25RemoveAutoAddin", StringComparison.Ordinal) == 0)
             {
@@ -70,7 +70,7 @@ namespace UninstallPreviousVersion
                 
                 previousExcelAddinName = "FenbeZo.Functions25";
                 
-                previousMSPRodId = "{56551570-2661-493E-8537-EE6EE9E47561}";
+                previousMSProdId = "{56551570-2661-493E-8537-EE6EE9E47561}";
             }
             else if (string.Compare(args[0], "Nothing", StringComparison.Ordinal) == 0)
             {
@@ -92,24 +92,22 @@ namespace UninstallPreviousVersion
                 }
                 else
                 {
-                    string path1 = string.Empty;
                     // is32Bit selects the 32-bit registry view, so the CodeBase of a 32-bit
                     // registration is read even from a 64-bit process.
-                    path1 = regUtil.GetCodeBase(classIdNeedingUninstall, is32Bit, ref assemErrorMsg);
+                    assemCodeBasePath = regUtil.GetCodeBase(classIdNeedingUninstall, is32Bit, ref assemErrorMsg);
 
                     // An empty path means either the key or value was missing or it could not be
                     // read. Both stop the run before anything is unregistered.
-                    if (string.IsNullOrWhiteSpace(path1))
+                    if (string.IsNullOrWhiteSpace(assemCodeBasePath))
                     {
                         Console.WriteLine("Error retrieving codebase " + assemErrorMsg);
                         Environment.ExitCode = 100;
                         return;
                     }
 
-                    Assembly assem = null;
                     // Passing false still loads from the path, since both branches of GetAssembly
                     // call LoadFrom.
-                    assem = regUtil.GetAssembly(false, path1, ref assemErrorMsg);
+                    Assembly assem = regUtil.GetAssembly(false, assemCodeBasePath, ref assemErrorMsg);
 
                     if (assem == null)
                     {
@@ -145,9 +143,8 @@ namespace UninstallPreviousVersion
                 }
                 else
                 {
-                    List<string> versionsOfExcelInstalled = new List<string>();
                     var excelAddinCleanUtil = new ExcelAddinCleanUtil();
-                    versionsOfExcelInstalled = excelAddinCleanUtil.GetExcelVersionsInstalled(Microsoft.Win32.RegistryView.Default);
+                    List<string> versionsOfExcelInstalled = excelAddinCleanUtil.GetExcelVersionsInstalled(Microsoft.Win32.RegistryView.Default);
 
                     // GetExcelVersionsInstalled never returns null, so an unreadable Office key
                     // simply yields no versions and the run continues.
@@ -187,38 +184,37 @@ namespace UninstallPreviousVersion
             //uninstall via MSI Installer
             if (clean_unnecessary_installer)
             {
-                string ProdId = string.Empty;
                 var productStrBuilder = new StringBuilder();
                 // Normalizes the product code to braces, so "298841B2-..." becomes
                 // "{298841B2-...}". An already braced value is unchanged.
-                previousMSPRodId = previousMSPRodId.Trim();
-                if (!previousMSPRodId.StartsWith("{"))
+                previousMSProdId = previousMSProdId.Trim();
+                if (!previousMSProdId.StartsWith("{"))
                 {
                     productStrBuilder.Append("{");
                 }
 
-                productStrBuilder.Append(previousMSPRodId);
+                productStrBuilder.Append(previousMSProdId);
 
-                if (!previousMSPRodId.EndsWith("}"))
+                if (!previousMSProdId.EndsWith("}"))
                 {
                     productStrBuilder.Append("}");
                 }
 
-                ProdId = productStrBuilder.ToString();
+                string prodId = productStrBuilder.ToString();
 
-                Console.WriteLine($"ProdIdRaw, ProdId [{previousMSPRodId},{ProdId}]");
+                Console.WriteLine($"ProdIdRaw, ProdId [{previousMSProdId},{prodId}]");
 
                 //uninstall the old product via Windows Installer
-                MsiWrapper _GoMsi = new MsiWrapper();
+                MsiWrapper msiWrapper = new MsiWrapper();
                 // Must succeed before UninstallGivenProduct is called. A failure exits with 20.
-                if (!_GoMsi.DeployAssembly())
+                if (!msiWrapper.DeployAssembly())
                 {
-                    Console.WriteLine($"Error deploying - {_GoMsi.ErrorMsg}");
+                    Console.WriteLine($"Error deploying - {msiWrapper.ErrorMsg}");
                     Environment.ExitCode = 20;
                     return;
                 }
 
-                if (!_GoMsi.UninstallGivenProduct(ProdId))
+                if (!msiWrapper.UninstallGivenProduct(prodId))
                 {
                     Environment.ExitCode = 30;
                     return;
@@ -226,7 +222,7 @@ namespace UninstallPreviousVersion
 
                 // A product that is not installed still counts as success. Only the log message
                 // differs.
-                if (_GoMsi.ProductFound)
+                if (msiWrapper.ProductFound)
                 {
                     Console.WriteLine("Product uninstalled");
                 }
@@ -255,8 +251,8 @@ namespace UninstallPreviousVersion
             }
             else if (e.ExceptionObject is Exception)
             {
-                Exception buffer = (Exception)e.ExceptionObject;
-                errorStr = buffer.Message;
+                Exception exception = (Exception)e.ExceptionObject;
+                errorStr = exception.Message;
             }
             else
             {
